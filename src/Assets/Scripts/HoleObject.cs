@@ -1,0 +1,2 @@
+public class HoleObject : MapObject {
+}

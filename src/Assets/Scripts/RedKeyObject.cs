@@ -1,0 +1,2 @@
+public class RedKeyObject : MapObject {
+}
