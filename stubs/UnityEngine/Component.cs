@@ -13,10 +13,6 @@ namespace UnityEngine {
             set { gameObject.name = value; }
         }
 
-        public T GetComponent<T>() {
-            return gameObject.GetComponent<T>();
-        }
-
         internal Component CloneTo(GameObject owner) {
             Component copy = (Component)MemberwiseClone();
             copy.gameObject = owner;
