@@ -9,18 +9,20 @@ using Xunit;
 
 public class GameManagerTests {
 
-    private const string free = "0.0.0.0.0.0.0.0";
-
     private static readonly Vector3 originalScale = new Vector3(0.5f, 0.5f, 0.5f);
 
-    // Starts a level whose walls are free and whose floor rows (z = 0, 1, ...) are given a cell a letter;
-    // the cells not given are free, but for the box at (7, 7) when no row holds one.
-    // A box off the floor's edges (x, z > 0), as the walls' own box rules apply there too.
-    private static GameManager Start(params string[] floor) {
-        List<string> lines = new List<string> { "size=8" };
-        for (int row = 0; row < 8; row++) {
-            string cells = row < floor.Length ? floor[row] : row == 7 && !string.Concat(floor).Contains('C') ? "0000000C" : "";
-            lines.Add(free + "-" + string.Join(".", cells.PadRight(8, '0').ToCharArray()) + "-" + free);
+    // Starts a level whose rows of the file are given a cell a letter, as a floor row (z = 0, 1, ...) or as
+    // left-floor-right; the cells not given are free, but for the box in the floor's last cell when no row holds one.
+    private static GameManager Start(params string[] rows) {
+        return Start(8, rows);
+    }
+
+    private static GameManager Start(int size, params string[] rows) {
+        List<string> lines = new List<string> { "size=" + size };
+        for (int row = 0; row < size; row++) {
+            string cells = row < rows.Length ? rows[row] : row == size - 1 && !string.Concat(rows).Contains('C') ? "C".PadLeft(size, '0') : "";
+            string[] planes = cells.Contains('-') ? cells.Split('-') : new[] { "", cells, "" };
+            lines.Add(string.Join("-", Array.ConvertAll(planes, plane => string.Join(".", plane.PadRight(size, '0').ToCharArray()))));
         }
         Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "assets/maps"));
         File.WriteAllLines(Path.Combine(AppContext.BaseDirectory, "assets/maps/test.txt"), lines);
@@ -38,12 +40,15 @@ public class GameManagerTests {
     }
 
     [Fact]
-    public void TheDefaultLevelLoadsAndTheIntroEndsAtItsPlayer() {
+    public void TheDefaultLevelAndALargerOneLoadAndTheIntroEndsAtItsPlayer() {
         Program.Start(null);
         GameManager gameManager = Program.GetGameManager();
         Assert.False(gameManager.introCheck);
         Assert.Equal(new Vector3(1f, 0f, 1f), gameManager.playerPosition);
         Assert.Contains(0, Program.soundsPlayed);
+        gameManager = Start(9, "0000000P");
+        Right();
+        Assert.Equal(new Vector3(8f, 0f, 0f), gameManager.playerPosition);
     }
 
     [Fact]
@@ -131,6 +136,16 @@ public class GameManagerTests {
         Right();
         Assert.Equal(new Vector3(7f, 0f, 1f), gameManager.boxPosition);
         Assert.Equal(new Vector3(6f, 0f, 1f), gameManager.playerPosition);
+        // On the floor's edge row, where the right wall's rule must not push it too, and on each wall.
+        gameManager = Start("PC0W");
+        Right();
+        Assert.Equal(new Vector3(2f, 0f, 0f), gameManager.boxPosition);
+        gameManager = Start("", "", "", "", "00000CP--");
+        Drag(0, 0f, 50f);
+        Assert.Equal(new Vector3(0f, 3f, 3f), gameManager.boxPosition);
+        gameManager = Start("", "", "", "", "", "", "--PC");
+        Right();
+        Assert.Equal(new Vector3(2f, 1f, 0f), gameManager.boxPosition);
     }
 
     [Fact]

@@ -40,6 +40,8 @@ public class GameManager : MonoBehaviour {
 
     private GameObject boxGameObject;
 
+    private int boxPlane;
+
     private GameObject floorMap;
 
     private GameObject leftMap;
@@ -237,11 +239,15 @@ public class GameManager : MonoBehaviour {
             SetTransform(tile, type, x, y, name);
             tileMap[x, y, type] = "0";
             boxGameObject = tile;
+            boxPlane = type;
             if (type == 1) {
                 boxPosition = new Vector3(x, 0f, y);
             }
             if (type == 0) {
-                boxPosition = new Vector3(y, x, 0f);
+                boxPosition = new Vector3(0f, x, y);
+            }
+            if (type == 2) {
+                boxPosition = new Vector3(x, y, 0f);
             }
         }
 
@@ -453,7 +459,7 @@ public class GameManager : MonoBehaviour {
                 Vector3 box = boxPosition;
                 bool pulled = false;
 
-                if (box.y == 0f) {
+                if (boxPlane == 1) {
                     if (box.x == target.x && box.z == target.z) {
                         float dx = box.x - playerPosition.x;
                         float dz = box.z - playerPosition.z;
@@ -479,7 +485,7 @@ public class GameManager : MonoBehaviour {
                     }
                 }
 
-                if (box.x == 0f) {
+                if (boxPlane == 0) {
                     if (box.y == target.y && box.z == target.z) {
                         float dy = box.y - playerPosition.y;
                         float dz = box.z - playerPosition.z;
@@ -505,7 +511,7 @@ public class GameManager : MonoBehaviour {
                     }
                 }
 
-                if (box.z == 0f) {
+                if (boxPlane == 2) {
                     if (box.x == target.x && box.y == target.y) {
                         float dx = box.x - playerPosition.x;
                         float dy = box.y - playerPosition.y;
@@ -708,6 +714,7 @@ public class GameManager : MonoBehaviour {
                         switch (setting[0]) {
                             case "size":
                                 mapSize = int.Parse(setting[1]);
+                                tileMap = new string[mapSize, mapSize, 3];
                                 break;
                         }
                     }
