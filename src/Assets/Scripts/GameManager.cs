@@ -187,11 +187,11 @@ public class GameManager : MonoBehaviour {
         movePlayer(playerPosition);
     }
 
-    private void SetCubeType(int type, int x, int y, string name) {
+    private void SetCubeType(int plane, int x, int y, string name) {
         GameObject tile = null;
 
-        if (tileMap[x, y, type] != "H") {
-            switch (type) {
+        if (tileMap[x, y, plane] != "H") {
+            switch (plane) {
                 case 0:
                     tile = Instantiate<GameObject>(prefabs[Random.Range(0, 2)], transform);
                     break;
@@ -202,58 +202,58 @@ public class GameManager : MonoBehaviour {
                     tile = Instantiate<GameObject>(prefabs[Random.Range(3, 5)], transform);
                     break;
             }
-            SetTransform(tile, type, x, y, name);
+            SetTransform(tile, plane, x, y, name);
         }
 
-        if (tileMap[x, y, type] == "P") {
-            switch (type) {
+        if (tileMap[x, y, plane] == "P") {
+            switch (plane) {
                 case 0:
                     playerPosition.y = x;
                     playerPosition.z = y;
-                    tileMap[x, y, type] = "0";
+                    tileMap[x, y, plane] = "0";
                     break;
                 case 1:
                     playerPosition.x = x;
                     playerPosition.z = y;
-                    tileMap[x, y, type] = "0";
+                    tileMap[x, y, plane] = "0";
                     break;
                 case 2:
                     playerPosition.x = x;
                     playerPosition.y = y;
-                    tileMap[x, y, type] = "0";
+                    tileMap[x, y, plane] = "0";
                     break;
             }
         }
 
-        if (tileMap[x, y, type] == "T") {
+        if (tileMap[x, y, plane] == "T") {
             tile = Instantiate<GameObject>(prefabs[28], transform);
-            SetTransform(tile, type, x, y, name);
-            tileMap[x, y, type] = "0";
+            SetTransform(tile, plane, x, y, name);
+            tileMap[x, y, plane] = "0";
             TriggerObject trigger = tile.AddComponent<TriggerObject>();
-            trigger.SetMap(x, y, type);
+            trigger.SetMap(x, y, plane);
         }
 
-        if (tileMap[x, y, type] == "C") {
+        if (tileMap[x, y, plane] == "C") {
             tile = Instantiate<GameObject>(prefabs[29], transform);
             tile.AddComponent<BoxObject>();
-            SetTransform(tile, type, x, y, name);
-            tileMap[x, y, type] = "0";
+            SetTransform(tile, plane, x, y, name);
+            tileMap[x, y, plane] = "0";
             boxGameObject = tile;
-            boxPlane = type;
-            if (type == 1) {
+            boxPlane = plane;
+            if (plane == 1) {
                 boxPosition = new Vector3(x, 0f, y);
             }
-            if (type == 0) {
+            if (plane == 0) {
                 boxPosition = new Vector3(0f, x, y);
             }
-            if (type == 2) {
+            if (plane == 2) {
                 boxPosition = new Vector3(x, y, 0f);
             }
         }
 
-        switch (tileMap[x, y, type]) {
+        switch (tileMap[x, y, plane]) {
             case "W":
-                switch (type) {
+                switch (plane) {
                     case 0:
                         tile = Instantiate<GameObject>(prefabs[Random.Range(10, 12)], transform);
                         break;
@@ -264,61 +264,61 @@ public class GameManager : MonoBehaviour {
                         tile = Instantiate<GameObject>(prefabs[Random.Range(13, 15)], transform);
                         break;
                 }
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 break;
             case "D":
                 tile = Instantiate<GameObject>(prefabs[27], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 DiamondObject diamond = tile.AddComponent<DiamondObject>();
-                diamond.SetMap(x, y, type);
+                diamond.SetMap(x, y, plane);
                 break;
             case "r":
                 tile = Instantiate<GameObject>(prefabs[20], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 RedKeyObject redKey = tile.AddComponent<RedKeyObject>();
-                redKey.SetMap(x, y, type);
+                redKey.SetMap(x, y, plane);
                 break;
             case "R":
                 tile = Instantiate<GameObject>(prefabs[21], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 RedDoorObject redDoor = tile.AddComponent<RedDoorObject>();
-                redDoor.SetMap(x, y, type);
+                redDoor.SetMap(x, y, plane);
                 break;
             case "g":
                 tile = Instantiate<GameObject>(prefabs[22], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 GreenKeyObject greenKey = tile.AddComponent<GreenKeyObject>();
-                greenKey.SetMap(x, y, type);
+                greenKey.SetMap(x, y, plane);
                 break;
             case "G":
                 tile = Instantiate<GameObject>(prefabs[23], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 GreenDoorObject greenDoor = tile.AddComponent<GreenDoorObject>();
-                greenDoor.SetMap(x, y, type);
+                greenDoor.SetMap(x, y, plane);
                 break;
             case "b":
                 tile = Instantiate<GameObject>(prefabs[24], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 BlueKeyObject blueKey = tile.AddComponent<BlueKeyObject>();
-                blueKey.SetMap(x, y, type);
+                blueKey.SetMap(x, y, plane);
                 break;
             case "B":
                 tile = Instantiate<GameObject>(prefabs[25], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 BlueDoorObject blueDoor = tile.AddComponent<BlueDoorObject>();
-                blueDoor.SetMap(x, y, type);
+                blueDoor.SetMap(x, y, plane);
                 break;
             case "H":
                 tile = Instantiate<GameObject>(prefabs[26], transform);
-                SetTransform(tile, type, x, y, name);
+                SetTransform(tile, plane, x, y, name);
                 HoleObject hole = tile.AddComponent<HoleObject>();
-                hole.SetMap(x, y, type);
+                hole.SetMap(x, y, plane);
                 break;
         }
     }
 
-    private void SetTransform(GameObject tile, int type, int x, int y, string name) {
-        switch (type) {
+    private void SetTransform(GameObject tile, int plane, int x, int y, string name) {
+        switch (plane) {
             case 0:
                 tile.transform.parent = leftMap.transform;
                 tile.transform.position = xyToLeft(x, y);
@@ -591,13 +591,13 @@ public class GameManager : MonoBehaviour {
             } else if (InMapPlane((int)target.x, (int)target.y, (int)target.z, "H")) {
                 int holePlane = -1;
                 foreach (HoleObject hole in FindObjectsOfType<HoleObject>()) {
-                    switch (hole.i) {
+                    switch (hole.plane) {
                         case 0:
                             if (target.x == playerPosition.x && hole.x == target.y && hole.y == target.z) {
                                 foreach (HoleObject other in FindObjectsOfType<HoleObject>()) {
-                                    if (other != hole && other.i == hole.i) {
+                                    if (other != hole && other.plane == hole.plane) {
                                         playerPosition = new Vector3(target.x, other.x, other.y);
-                                        holePlane = hole.i;
+                                        holePlane = hole.plane;
                                     }
                                 }
                             }
@@ -605,9 +605,9 @@ public class GameManager : MonoBehaviour {
                         case 1:
                             if (target.y == playerPosition.y && hole.x == target.x && hole.y == target.z) {
                                 foreach (HoleObject other in FindObjectsOfType<HoleObject>()) {
-                                    if (other != hole && other.i == hole.i) {
+                                    if (other != hole && other.plane == hole.plane) {
                                         playerPosition = new Vector3(other.x, target.y, other.y);
-                                        holePlane = hole.i;
+                                        holePlane = hole.plane;
                                     }
                                 }
                             }
@@ -615,9 +615,9 @@ public class GameManager : MonoBehaviour {
                         case 2:
                             if (target.z == playerPosition.z && hole.x == target.x && hole.y == target.y) {
                                 foreach (HoleObject other in FindObjectsOfType<HoleObject>()) {
-                                    if (other != hole && other.i == hole.i) {
+                                    if (other != hole && other.plane == hole.plane) {
                                         playerPosition = new Vector3(other.x, other.y, target.z);
-                                        holePlane = hole.i;
+                                        holePlane = hole.plane;
                                     }
                                 }
                             }

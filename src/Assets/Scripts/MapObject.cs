@@ -6,15 +6,15 @@ public class MapObject : MonoBehaviour {
 
     public int y;
 
-    public int i;
+    public int plane;
 
-    public void SetMap(int x, int y, int i) {
+    public void SetMap(int x, int y, int plane) {
         this.x = x;
         this.y = y;
-        this.i = i;
+        this.plane = plane;
     }
 
     public void Remove() {
-        GameManager.tileMap[x, y, i] = "0";
+        GameManager.tileMap[x, y, plane] = "0";
     }
 }
