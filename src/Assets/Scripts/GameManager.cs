@@ -158,12 +158,9 @@ public class GameManager : MonoBehaviour {
 
         movePlayer(playerPosition);
 
-        MeshRenderer meshRenderer = floorPlayerObject.GetComponent<MeshRenderer>();
-        meshRenderer.material = playerMaterial;
-        meshRenderer = rightPlayerObject.GetComponent<MeshRenderer>();
-        meshRenderer.material = playerMaterial;
-        meshRenderer = leftPlayerObject.GetComponent<MeshRenderer>();
-        meshRenderer.material = playerMaterial;
+        floorPlayerObject.GetComponent<MeshRenderer>().material = playerMaterial;
+        rightPlayerObject.GetComponent<MeshRenderer>().material = playerMaterial;
+        leftPlayerObject.GetComponent<MeshRenderer>().material = playerMaterial;
 
         leftMap = new GameObject();
         leftMap.name = "Left Map";
